@@ -52,6 +52,11 @@ private void Attack()
             }
         }
     }
+    FoxSpriteMovementComponent foxSprite = (FoxSpriteMovementComponent)GetComponent(typeof(FoxSpriteMovementComponent));
+    if (foxSprite)
+    {
+        foxSprite.AttackingNow();
+    }
     // attack cooldown
     lastAttackTimeSeconds = Time.time;
     audio.PlayOneShot(attackSound);
