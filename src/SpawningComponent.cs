@@ -63,10 +63,10 @@ public virtual void SpawnRandomEnemy()
 
 private Vector3 RandomPointOnXYCircle(float radius)
 {
-    // A sphere point flattened to z 0 lands within the circle, not only on its edge.
-    Vector3 point = UnityEngine.Random.onUnitSphere * radius;
+    // A sphere point flattened to z 0, then scaled back out, lands on the circle's edge.
+    Vector3 point = UnityEngine.Random.onUnitSphere;
     point.z = 0;
-    return point;
+    return Vector3.Normalize(point) * radius;
 }
 
 public virtual bool DoneSpawning()

@@ -98,7 +98,7 @@ public class JobTests
         Assert.Contains("Player now controlling " + chicken.GetInstanceID(), printed.ToString());
         Assert.Equal(2, Foxes.Length);
         Assert.All(Foxes, fox => Assert.Equal("Chicken", Get<AIFollowAttackComponent>(fox).attackTag));
-        Assert.All(Foxes, fox => Assert.True(fox.transform.position.magnitude <= 30));
+        Assert.All(Foxes, fox => Assert.True(fox.transform.position.magnitude <= 30.01f));
         Run(0.6f);
         Assert.Equal(3, Foxes.Length);
         Assert.True(Get<SpawningComponent>(Named("Level")).enemiesPerSecond > 2);
