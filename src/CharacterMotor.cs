@@ -54,7 +54,6 @@ private Vector3 EnforceMaxSpeed(Vector3 inputVelocity)
     float speed = Mathf.Sqrt(inputVelocity.x * inputVelocity.x + inputVelocity.y * inputVelocity.y);
     if (speed > maxSpeed)
     {
-        newVelocity = inputVelocity;
         // Rescaling keeps direction, e.g. (6,8) at max 5 becomes (3,4).
         newVelocity.x = (inputVelocity.x / speed) * maxSpeed;
         newVelocity.y = (inputVelocity.y / speed) * maxSpeed;

@@ -13,7 +13,7 @@ public virtual void Start()
 private System.Collections.IEnumerator MakeNoiseAndWaitLoop()
 {
     // The integer overload gives 0 to Length-1; an empty noises array would fail here.
-    int index = (int)UnityEngine.Random.Range(0,noises.Length);
+    int index = UnityEngine.Random.Range(0,noises.Length);
     audio.PlayOneShot(noises[index]);
     yield return new WaitForSeconds(UnityEngine.Random.Range(1f,4f));
     // Each pass starts a fresh coroutine instead of looping, so noises repeat every 1 to 4 seconds

@@ -28,8 +28,7 @@ public virtual void Update()
 
 public virtual void Spawn()
 {
-    Transform gunpowder = null;
-    gunpowder = (Transform)Instantiate(seed.transform);
+    Transform gunpowder = (Transform)Instantiate(seed.transform);
     gunpowder.active = true;
     gunpowder.position = transform.position;
     // Copies take the gun's position and facing, so they fly along the gun's forward.

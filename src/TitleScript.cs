@@ -16,20 +16,12 @@ public virtual void Start()
 
 public virtual void OnGUI()
 {
-    int height = (100);
-    int width = (200);
-    // pixelInset is a struct copy, so each change is written back to take effect.
+    // pixelInset is a struct copy, so the changes are written back to take effect.
     Rect inset = customTexture.pixelInset;
     inset.x = 0;
-    customTexture.pixelInset = inset;
-    inset = customTexture.pixelInset;
     inset.y = 0;
-    customTexture.pixelInset = inset;
-    inset = customTexture.pixelInset;
     // The texture is stretched over the full screen every GUI pass, following resizes.
     inset.width = Screen.width;
-    customTexture.pixelInset = inset;
-    inset = customTexture.pixelInset;
     inset.height = Screen.height;
     customTexture.pixelInset = inset;
 }
