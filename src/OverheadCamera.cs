@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class OverheadCamera : MonoBehaviour { public Transform target;
 public float hoverHeight = 10.0f;
-public static Vector3 up = new Vector3(0,1,0);
+public static Vector3 up = Vector3.up;
 
 public virtual void LateUpdate()
 {

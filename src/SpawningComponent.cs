@@ -11,7 +11,7 @@ public float enemiesPerSecond2 = 0.1f;
 public float spawnRadius = 30;
 public GameObject enemyPrefab;
 public GameObject heroPrefab;
-public static Vector3 heroSpawnPoint = new Vector3(0,0,0);
+public static Vector3 heroSpawnPoint = Vector3.zero;
 
 private int spawnedEnemies;
 
