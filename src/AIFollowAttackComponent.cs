@@ -24,18 +24,18 @@ public virtual void Awake()
 public virtual void FixedUpdate()
 {
 // Searching every physics step keeps the target current, at the cost of a tag scan each step.
-GameObject attack = FindAttack();
-    if (attack)
+GameObject target = FindClosestTarget();
+    if (target)
     {
         // A strike is only attempted inside attackRadius; TryAttack still applies its own
         // cooldown.
-        if (Vector3.Distance(transform.position, attack.transform.position) <= attackComponent.attackRadius)
+        if (Vector3.Distance(transform.position, target.transform.position) <= attackComponent.attackRadius)
         {
             attackComponent.TryAttack();
         }
         // Direction is normalised, so speedFactor alone sets the fraction of the motor's max
         // speed, e.g. 0.5 of 5 gives 2.5.
-        motorComponent.inputMoveDirection = Vector3.Normalize(attack.transform.position - transform.position)*speedFactor;
+        motorComponent.inputMoveDirection = Vector3.Normalize(target.transform.position - transform.position)*speedFactor;
     }
     else
     {
@@ -44,23 +44,23 @@ GameObject attack = FindAttack();
     }
 }
 
-private GameObject FindAttack()
+private GameObject FindClosestTarget()
 {
-    GameObject closestAttack = null;
-    float distanceToNewAttack = Mathf.Infinity;
+    GameObject closestTarget = null;
+    float distanceToClosestTarget = Mathf.Infinity;
     float distanceBetween;
-    foreach (GameObject foundAttack in GameObject.FindGameObjectsWithTag(attackTag))
+    foreach (GameObject foundTarget in GameObject.FindGameObjectsWithTag(attackTag))
     {
-        distanceBetween = Vector3.Distance(transform.position, foundAttack.transform.position);
+        distanceBetween = Vector3.Distance(transform.position, foundTarget.transform.position);
         // Strict less-than keeps the first of equally distant candidates, and the object itself is
         // skipped if it shares the tag.
-        if (distanceBetween < distanceToNewAttack && foundAttack != gameObject)
+        if (distanceBetween < distanceToClosestTarget && foundTarget != gameObject)
         {
-        closestAttack = foundAttack;
-        distanceToNewAttack = distanceBetween;
+        closestTarget = foundTarget;
+        distanceToClosestTarget = distanceBetween;
         }
     }
-    return closestAttack;
+    return closestTarget;
 }
 
 }

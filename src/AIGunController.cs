@@ -15,27 +15,27 @@ public virtual void Awake()
 
 public virtual void Update()
 {
-    GameObject attack = FindAttack();
+    GameObject target = FindClosestTarget();
     // With no target the gun keeps its last aim.
-    if (attack)
-        transform.LookAt(attack.transform.position, Vector3.forward);
+    if (target)
+        transform.LookAt(target.transform.position, Vector3.forward);
 }
 
-private GameObject FindAttack()
+private GameObject FindClosestTarget()
 {
-    GameObject closestAttack = null;
-    float distanceToNewAttack = Mathf.Infinity;
+    GameObject closestTarget = null;
+    float distanceToClosestTarget = Mathf.Infinity;
     float distanceBetween;
     // Only objects tagged with the fixed attackTag value are considered.
-    foreach (GameObject foundAttack in GameObject.FindGameObjectsWithTag(attackTag))
+    foreach (GameObject foundTarget in GameObject.FindGameObjectsWithTag(attackTag))
     {
-        distanceBetween = Vector3.Distance(transform.position, foundAttack.transform.position);
-        if (distanceBetween < distanceToNewAttack && foundAttack != gameObject)
+        distanceBetween = Vector3.Distance(transform.position, foundTarget.transform.position);
+        if (distanceBetween < distanceToClosestTarget && foundTarget != gameObject)
         {
-        closestAttack = foundAttack;
-        distanceToNewAttack = distanceBetween;
+        closestTarget = foundTarget;
+        distanceToClosestTarget = distanceBetween;
         }
     }
-    return closestAttack;
+    return closestTarget;
 }
 }
