@@ -28,11 +28,11 @@ public virtual void Update()
 
 public virtual void Spawn()
 {
-    Transform gunpowder = (Transform)Instantiate(seed.transform);
-    gunpowder.active = true;
-    gunpowder.position = transform.position;
+    Transform projectile = (Transform)Instantiate(seed.transform);
+    projectile.active = true;
+    projectile.position = transform.position;
     // Copies take the gun's position and facing, so they fly along the gun's forward.
-    gunpowder.forward = transform.forward;
+    projectile.forward = transform.forward;
 }
 
 // Stop shooting, but remain

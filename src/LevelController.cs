@@ -71,10 +71,10 @@ public virtual bool LinkControlToObjectOfTag(String desiredTag)
     if (foundPlayer)
     {
         // Removing the AI stops it from fighting the player's input for the motor.
-        AIFollowAttackComponent opponent = (AIFollowAttackComponent)foundPlayer.GetComponent(typeof(AIFollowAttackComponent));
-        if (opponent)
+        AIFollowAttackComponent aiControl = (AIFollowAttackComponent)foundPlayer.GetComponent(typeof(AIFollowAttackComponent));
+        if (aiControl)
         {
-            Destroy(opponent);
+            Destroy(aiControl);
         }
         PlatformInputController platformControl = (PlatformInputController)foundPlayer.GetComponent(typeof(PlatformInputController));
         // Added only if missing, so relinking never doubles the input controller.
